@@ -1,0 +1,5 @@
+namespace Belvevik.DataTools.PgBelvevik.Handlers.Interfaces;
+
+internal interface ITestarConexaoHandler : IHander
+{
+}
