@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Linq;
+using Npgsql;
 using Xunit;
 
 namespace Belvevik.DataTools.PgBelvevik.Tests;
@@ -66,6 +67,19 @@ public class BancoTests
         Assert.True(Ambiente.Conecta("belvevik_suporte", senha));
         Assert.InRange(Ambiente.Consultar<double>("SELECT extract(epoch FROM rolvaliduntil - now())::float8 / 60 FROM pg_roles WHERE rolname = 'belvevik_suporte'"), 55, 61);
         Assert.True(Ambiente.Consultar<bool>("SELECT pg_has_role('belvevik_suporte', 'db_owners', 'MEMBER')"));
+    }
+
+    [Fact]
+    public void FuncoesDoGerenciamentoNaoServemAOutrosNemContraSuperUsuario()
+    {
+        Ambiente.Preparar();
+        Assert.Equal(0, Ambiente.Executar($"criar_ou_atualizar_usuario_aplicacao --host 127.0.0.1 --port {Ambiente.Porta} --usuario belvevik_app").Codigo);
+        const string alterarPostgres = "SELECT gerenciamento.alterar_usuario('postgres', 'tomada', NULL)";
+
+        var app = Assert.Throws<PostgresException>(() => Ambiente.Consultar<object>(alterarPostgres, "belvevik_app", Ambiente.SenhaArmazenada("belvevik_app")));
+        Assert.Equal("42501", app.SqlState);
+        var admin = Assert.Throws<PostgresException>(() => Ambiente.Consultar<object>(alterarPostgres, "belvevik_admin", Ambiente.SenhaArmazenada("belvevik_admin")));
+        Assert.Equal("P0001", admin.SqlState);
     }
 
     [Fact]
