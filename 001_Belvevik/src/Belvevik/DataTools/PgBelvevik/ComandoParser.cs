@@ -138,11 +138,10 @@ namespace Belvevik.DataTools.PgBelvevik
                     throw new BelvevikDataToolsException(erroParse);
                 }
             }
-            catch (NotSupportedException)
+            catch (Exception)
             {
-                // Only NotSupportedException is mapped to the parse error. Other converter
-                // failures, such as a FormatException from ConvertFromString on a non-numeric int,
-                // reach the caller as they are.
+                // Every converter failure, such as the exception that wraps a FormatException from
+                // ConvertFromString on a non-numeric int, is mapped to the parse error.
                 throw new BelvevikDataToolsException(erroParse);
             }
         }
