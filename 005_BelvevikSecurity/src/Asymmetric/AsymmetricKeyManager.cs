@@ -42,14 +42,18 @@ namespace Belvevik.Security.Asymmetric
             => _fileSystemWrapper.FileExists(GetSecretFullName(path, fileName));
 
         /// <summary>
-        /// Existence is checked a second time under the lock, so concurrent first calls save only
-        /// one key pair and all callers read the same file.
+        /// The fast path reads under the same lock, so it never reads a file that another caller is
+        /// still writing. Existence is checked a second time under the lock, so concurrent first
+        /// calls save only one key pair and all callers read the same file.
         /// </summary>
         public ASymmetricSecret GetSecretCreateIfNotExists(string path, string fileName)
         {
-            if (SecretExists(path, fileName))
+            lock (lockObject)
             {
-                return GetSecret(path, fileName);
+                if (SecretExists(path, fileName))
+                {
+                    return GetSecret(path, fileName);
+                }
             }
 
             lock (lockObject)

@@ -42,14 +42,18 @@ namespace Belvevik.Security.Symmetric
             => _fileSystemWrapper.FileExists(GetSecretFullName(path, fileName));
 
         /// <summary>
-        /// The fast path reads without locking. Under the lock, existence is checked again so that
-        /// concurrent callers do not each generate and save a different key.
+        /// The fast path reads under the same lock, so it never reads a file that another caller is
+        /// still writing. Under the lock, existence is checked again so that concurrent callers do
+        /// not each generate and save a different key.
         /// </summary>
         public SymmetricSecret GetSecretCreateIfNotExists(string path, string fileName)
         {
-            if (SecretExists(path, fileName))
+            lock (lockObject)
             {
-                return GetSecret(path, fileName);
+                if (SecretExists(path, fileName))
+                {
+                    return GetSecret(path, fileName);
+                }
             }
 
             lock (lockObject)
