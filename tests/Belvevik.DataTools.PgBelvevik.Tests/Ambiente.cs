@@ -30,7 +30,7 @@ internal static class Ambiente
             raiz = raiz.Parent;
 
         Raiz = raiz.FullName;
-        Exe = Path.Combine(Raiz, "001_Belvevik", "bin", saida.Parent.Name, "net48", "Belvevik.DataTools.PgBelvevik.exe");
+        Exe = Path.Combine(Raiz, "Belvevik.DataTools.PgBelvevik", "bin", saida.Parent.Name, "net48", "Belvevik.DataTools.PgBelvevik.exe");
 
         var pasta = Path.Combine(Path.GetTempPath(), "pgbelvevik-testes-" + Guid.NewGuid().ToString("N"));
         Registro = Path.Combine(pasta, "registro");
