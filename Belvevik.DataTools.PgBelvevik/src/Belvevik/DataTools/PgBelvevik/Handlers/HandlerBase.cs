@@ -10,7 +10,7 @@ namespace Belvevik.DataTools.PgBelvevik.Handlers;
 /// Common base for commands: keeps the parser and decides whether a command name matches this
 /// handler.
 /// </summary>
-internal abstract class HandlerBase : IHander
+internal abstract class HandlerBase : IHandler
 {
     protected readonly ComandoParser _comandoParser;
 

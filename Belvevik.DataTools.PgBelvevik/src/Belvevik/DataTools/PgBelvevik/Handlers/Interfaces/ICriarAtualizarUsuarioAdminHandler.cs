@@ -1,5 +1,5 @@
 namespace Belvevik.DataTools.PgBelvevik.Handlers.Interfaces;
 
-internal interface ICriarAtualizarUsuarioAdminHandler : IHander
+internal interface ICriarAtualizarUsuarioAdminHandler : IHandler
 {
 }

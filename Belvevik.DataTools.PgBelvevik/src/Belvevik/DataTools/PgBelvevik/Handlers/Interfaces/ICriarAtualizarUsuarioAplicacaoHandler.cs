@@ -1,5 +1,5 @@
 namespace Belvevik.DataTools.PgBelvevik.Handlers.Interfaces;
 
-internal interface ICriarAtualizarUsuarioAplicacaoHandler : IHander
+internal interface ICriarAtualizarUsuarioAplicacaoHandler : IHandler
 {
 }

@@ -1,5 +1,5 @@
 namespace Belvevik.DataTools.PgBelvevik.Handlers.Interfaces;
 
-internal interface ICriarAtualizarUsuarioSuporteHandler : IHander
+internal interface ICriarAtualizarUsuarioSuporteHandler : IHandler
 {
 }

@@ -1,5 +1,5 @@
 namespace Belvevik.DataTools.PgBelvevik.Handlers.Interfaces;
 
-internal interface ICriarUsuarioAplicacaoSeNaoExistirHandler : IHander
+internal interface ICriarUsuarioAplicacaoSeNaoExistirHandler : IHandler
 {
 }

@@ -1,5 +1,5 @@
 namespace Belvevik.DataTools.PgBelvevik.Handlers.Interfaces;
 
-internal interface IImportarDadosAutenticadorHandler : IHander
+internal interface IImportarDadosAutenticadorHandler : IHandler
 {
 }

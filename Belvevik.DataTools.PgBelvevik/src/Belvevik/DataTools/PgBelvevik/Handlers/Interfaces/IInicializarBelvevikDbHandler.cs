@@ -1,5 +1,5 @@
 namespace Belvevik.DataTools.PgBelvevik.Handlers.Interfaces;
 
-internal interface IInicializarBelvevikDbHandler : IHander
+internal interface IInicializarBelvevikDbHandler : IHandler
 {
 }

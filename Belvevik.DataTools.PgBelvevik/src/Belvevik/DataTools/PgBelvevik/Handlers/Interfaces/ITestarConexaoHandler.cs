@@ -1,5 +1,5 @@
 namespace Belvevik.DataTools.PgBelvevik.Handlers.Interfaces;
 
-internal interface ITestarConexaoHandler : IHander
+internal interface ITestarConexaoHandler : IHandler
 {
 }

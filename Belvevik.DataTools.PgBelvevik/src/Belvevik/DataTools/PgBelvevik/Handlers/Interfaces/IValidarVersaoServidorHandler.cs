@@ -1,5 +1,5 @@
 namespace Belvevik.DataTools.PgBelvevik.Handlers.Interfaces;
 
-internal interface IValidarVersaoServidorHandler : IHander
+internal interface IValidarVersaoServidorHandler : IHandler
 {
 }

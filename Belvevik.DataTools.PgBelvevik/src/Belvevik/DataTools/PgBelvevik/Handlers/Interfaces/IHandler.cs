@@ -6,7 +6,7 @@ namespace Belvevik.DataTools.PgBelvevik.Handlers.Interfaces;
 /// <summary>
 /// Contract for a command: Confere decides whether it handles a command, and Executar runs it.
 /// </summary>
-internal interface IHander
+internal interface IHandler
 {
     Task Executar(Comando comando);
 
