@@ -135,23 +135,23 @@ namespace Belvevik.Security.Symmetric
             byte[] key = DeriveKey(secret, salt);
 
             // Gera IV aleatório
-            byte[] VETOR;
+            byte[] vetorInicializacao;
 
             // A new Aes instance is created only to obtain a random 16-byte IV.
             using (Aes aes = Aes.Create())
             {
-                VETOR = aes.IV;
+                vetorInicializacao = aes.IV;
             }
 
             // Criptografa
-            byte[] cipherText = Encrypt(plainText, key, VETOR);
+            byte[] cipherText = Encrypt(plainText, key, vetorInicializacao);
 
             // Combina: salt (16) + IV (16) + CipherText  
-            byte[] resultado = new byte[KeySize + cipherText.Length];
+            byte[] resultado = new byte[SaltSize + IVSize + cipherText.Length];
 
             Buffer.BlockCopy(salt, 0, resultado, 0, SaltSize);
-            Buffer.BlockCopy(VETOR, 0, resultado, SaltSize, IVSize);
-            Buffer.BlockCopy(cipherText, 0, resultado, KeySize, cipherText.Length);
+            Buffer.BlockCopy(vetorInicializacao, 0, resultado, SaltSize, IVSize);
+            Buffer.BlockCopy(cipherText, 0, resultado, SaltSize + IVSize, cipherText.Length);
 
             return resultado;
         }
@@ -164,9 +164,7 @@ namespace Belvevik.Security.Symmetric
             if (encrypted == null)
                 throw new ArgumentException("Dados criptografados não podem ser nulos", nameof(encrypted));
 
-            // 33 is SaltSize + IVSize + 1, the smallest input that still carries ciphertext after
-            // the header.
-            if (encrypted.Length < 33) // salt + IV + pelo menos 1 byte do ciphertext
+            if (encrypted.Length < SaltSize + IVSize + 1) // salt + IV + pelo menos 1 byte do ciphertext
                 throw new ArgumentException($"Dados criptografados devem ter pelo menos {SaltSize + IVSize + 1} bytes (salt + IV + ciphertext)", nameof(encrypted));
 
             if (string.IsNullOrWhiteSpace(secret))
@@ -177,12 +175,12 @@ namespace Belvevik.Security.Symmetric
 
             Buffer.BlockCopy(encrypted, 0, salt, 0, SaltSize);
 
-            byte[] VETOR = new byte[IVSize];
+            byte[] vetorInicializacao = new byte[IVSize];
 
-            Buffer.BlockCopy(encrypted, SaltSize, VETOR, 0, IVSize);
+            Buffer.BlockCopy(encrypted, SaltSize, vetorInicializacao, 0, IVSize);
 
-            // The ciphertext starts after the 32-byte salt-plus-IV header.
-            int cipherTextStart = KeySize;
+            // The ciphertext starts after the salt-plus-IV header.
+            int cipherTextStart = SaltSize + IVSize;
             byte[] cipherText = new byte[encrypted.Length - cipherTextStart];
 
             Buffer.BlockCopy(encrypted, cipherTextStart, cipherText, 0, cipherText.Length);
@@ -191,7 +189,7 @@ namespace Belvevik.Security.Symmetric
             byte[] key = DeriveKey(secret, salt);
 
             // Descriptografa
-            return Decrypt(cipherText, key, VETOR);
+            return Decrypt(cipherText, key, vetorInicializacao);
         }
 
         // Método auxiliar para derivar chave de forma consistente
