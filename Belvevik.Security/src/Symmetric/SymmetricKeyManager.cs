@@ -91,9 +91,9 @@ namespace Belvevik.Security.Symmetric
 
             string file = GetSecretFullName(baseDirectory.FullName, fileName);
 
-            string aSymmetricSecretText = JsonSerializer.Serialize(symmetricSecret);
+            string symmetricSecretText = JsonSerializer.Serialize(symmetricSecret);
 
-            byte[] criptografado = _protectData.Protect(aSymmetricSecretText, _entropy);
+            byte[] criptografado = _protectData.Protect(symmetricSecretText, _entropy);
 
             _fileSystemWrapper.SaveAllBytes(file, criptografado);
         }
