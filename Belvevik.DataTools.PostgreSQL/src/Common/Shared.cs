@@ -8,7 +8,7 @@ public static class Shared
     /// the marker it looks for exactly, spaces included.
     /// </summary>
     public const string DefaultConnectionStringComMarcadores = "Host=%Host%; Port=%Port%; Username=% UserName %; Password=%Password%; Database=%Database%; SSLMode= Prefer;";
-    public const string SchemaGerencimento = "gerenciamento";
+    public const string SchemaGerenciamento = "gerenciamento";
     /// <summary>
     /// Length of generated passwords.
     /// </summary>

@@ -46,7 +46,7 @@ internal class LoginDatabaseRepository(IDbSession session) : ILoginDatabaseRepos
             {
                 ParameterName = "@schema_gerenciamento",
                 NpgsqlDbType = NpgsqlDbType.Name,
-                Value = Shared.SchemaGerencimento
+                Value = Shared.SchemaGerenciamento
             }
         );
         await _session.Connection.ExecuteAsync(
