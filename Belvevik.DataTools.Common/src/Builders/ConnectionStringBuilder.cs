@@ -27,16 +27,14 @@ public class ConnectionStringBuilder : IConnectionStringBuilder
     /// </summary>
     public void SetPlaceHoldersValues(ConnectionInfo connectionInfo)
     {
-        var dictonary = new Dictionary<string, string>()
+        SetPlaceHoldersValues(new Dictionary<string, string>()
         {
             { "Host", connectionInfo.HostInfo.Host},
             { "Port", connectionInfo.HostInfo.Port},
             { "UserName", connectionInfo.Login.Usuario},
             { "Password", connectionInfo.Login.Senha},
             { "Database", connectionInfo.Database}
-        };
-
-        SetPlaceHoldersValues(dictonary);
+        });
     }
 
     /// <summary>

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using Belvevik.DataTools.Common.CustomException;
 using Belvevik.DataTools.Common.Dtos.Connection;
 using Belvevik.DataTools.PgBelvevik.Dtos;
-using TimeSpan = System.TimeSpan;
 
 namespace Belvevik.DataTools.PgBelvevik
 {

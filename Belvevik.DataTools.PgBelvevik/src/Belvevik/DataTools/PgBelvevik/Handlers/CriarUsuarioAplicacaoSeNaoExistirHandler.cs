@@ -74,7 +74,7 @@ internal class CriarUsuarioAplicacaoSeNaoExistirHandler : HandlerBase, ICriarUsu
         Help.MostrarUso(Nome, Descricao);
         Help.MostrarParametrosServidor();
         Console.WriteLine(
-            $"--{Constantes.OpcaoUsuario,-20} O nome do usuário da aplicacao, que será criado se não existir.");
+            $"--{Constantes.OpcaoUsuario,-Help.LarguraTextoParametro} O nome do usuário da aplicacao, que será criado se não existir.");
         Help.MostrarParametroInstalador();
         Help.MostrarExemploUso($"{Nome} --{Constantes.OpcaoUsuario} {Shared.UserNameBelvevikApp}");
     }

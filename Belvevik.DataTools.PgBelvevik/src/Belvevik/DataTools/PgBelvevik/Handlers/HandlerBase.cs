@@ -29,8 +29,6 @@ internal abstract class HandlerBase : IHandler
     /// </summary>
     public bool Confere(Comando comando)
     {
-        var confere =
-            Regex.IsMatch(comando.Nome, NomeComando, RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(200));
-        return confere;
+        return Regex.IsMatch(comando.Nome, NomeComando, RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(200));
     }
 }

@@ -85,8 +85,6 @@ internal class InicializarBelvevikDbHandler : HandlerBase, IInicializarBelvevikD
         var ip = new List<string> { "localhost", "127.0.0.1" };
         var host = ip.Contains(hostInfo.Host.ToLower()) ? Environment.MachineName : hostInfo.Host;
 
-        var hostInfoGap = new PostgreSQL.Gap.Dtos.HostInfo(host, hostInfo.Port);
-
-        return hostInfoGap;
+        return new PostgreSQL.Gap.Dtos.HostInfo(host, hostInfo.Port);
     }
 }
