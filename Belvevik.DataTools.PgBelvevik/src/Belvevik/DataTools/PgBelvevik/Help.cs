@@ -25,22 +25,19 @@ namespace Belvevik.DataTools.PgBelvevik
         {
             Console.WriteLine("Comandos disponíveis:");
             Console.WriteLine();
-            // Some command names here are literals and must be kept in step with the Confere
-            // checks of their handlers by hand; the three user handlers expose Nome and Descricao
-            // constants instead.
-            Console.WriteLine($"{exeName} {"inicializar_belvevik_admin_db",-LarguraTextoComando} [opções] {"Inicializa a base de dados de administração do Belvevik (belvevik_admin_db)"}.");
-            Console.WriteLine($"{exeName} {$"{Handlers.CriarAtualizarUsuarioAdminHandler.Nome}",-LarguraTextoComando} [opções] {Handlers.CriarAtualizarUsuarioAdminHandler.Descricao}.");
-            Console.WriteLine($"{exeName} {$"{Handlers.CriarAtualizarUsuarioAplicacaoHandler.Nome}",-LarguraTextoComando} [opções] {Handlers.CriarAtualizarUsuarioAplicacaoHandler.Descricao}.");
-            Console.WriteLine($"{exeName} {$"{Handlers.CriarAtualizarUsuarioSuporteHandler.Nome}",-LarguraTextoComando} [opções] {Handlers.CriarAtualizarUsuarioSuporteHandler.Descricao}.");
-            Console.WriteLine($"{exeName} {"testar_conexao",-LarguraTextoComando} [opções] {"Verifica se as informações de conexão são válidas"}.");
-            Console.WriteLine($"{exeName} {"validar_versao_servidor",-LarguraTextoComando} [opções] {"Verifica se a versão do servidor PostgreSQL atende ao requerimento de versão mínima e máxima"}.");
-            Console.WriteLine($"{exeName} {"importar_dados_autenticador",-LarguraTextoComando} [opções] {"Importa os dados de usuários e configurações do PostgreSQL da solução com serviço autenticador"}.");
-            Console.WriteLine($"{exeName} {"criar_usuario_aplicacao_se_nao_existir",-LarguraTextoComando} [opções] {"Cria o usuário da aplicação Belvevik se não existir"}.");
+            Console.WriteLine($"{exeName} {Handlers.InicializarBelvevikDbHandler.Nome,-LarguraTextoComando} [opções] {Handlers.InicializarBelvevikDbHandler.Descricao}.");
+            Console.WriteLine($"{exeName} {Handlers.CriarAtualizarUsuarioAdminHandler.Nome,-LarguraTextoComando} [opções] {Handlers.CriarAtualizarUsuarioAdminHandler.Descricao}.");
+            Console.WriteLine($"{exeName} {Handlers.CriarAtualizarUsuarioAplicacaoHandler.Nome,-LarguraTextoComando} [opções] {Handlers.CriarAtualizarUsuarioAplicacaoHandler.Descricao}.");
+            Console.WriteLine($"{exeName} {Handlers.CriarAtualizarUsuarioSuporteHandler.Nome,-LarguraTextoComando} [opções] {Handlers.CriarAtualizarUsuarioSuporteHandler.Descricao}.");
+            Console.WriteLine($"{exeName} {Handlers.TestarConexaoHandler.Nome,-LarguraTextoComando} [opções] {Handlers.TestarConexaoHandler.Descricao}.");
+            Console.WriteLine($"{exeName} {Handlers.ValidarVersaoServidorHandler.Nome,-LarguraTextoComando} [opções] {Handlers.ValidarVersaoServidorHandler.Descricao}.");
+            Console.WriteLine($"{exeName} {Handlers.ImportarDadosAutenticadorHandler.Nome,-LarguraTextoComando} [opções] {Handlers.ImportarDadosAutenticadorHandler.Descricao}.");
+            Console.WriteLine($"{exeName} {Handlers.CriarUsuarioAplicacaoSeNaoExistirHandler.Nome,-LarguraTextoComando} [opções] {Handlers.CriarUsuarioAplicacaoSeNaoExistirHandler.Descricao}.");
             Console.WriteLine();
             Console.WriteLine(exeName + " [comando] --help                                  Obtém mais informações sobre o comando.");
             Console.WriteLine();
             Console.WriteLine("Informações adicionais:");
-            Console.WriteLine($"Antes de executar os demais comandos é necessário executar inicializar_belvevik_admin_db e {Handlers.CriarAtualizarUsuarioAdminHandler.Nome}.");
+            Console.WriteLine($"Antes de executar os demais comandos é necessário executar {Handlers.InicializarBelvevikDbHandler.Nome} e {Handlers.CriarAtualizarUsuarioAdminHandler.Nome}.");
             Console.WriteLine($"*** Esses dois comandos já são executados pelo instalador do Belvevik PostgreSQL ***");
         }
 
